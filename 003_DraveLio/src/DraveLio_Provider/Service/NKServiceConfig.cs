@@ -1,0 +1,72 @@
+using System;
+using System.Net.Http;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Xml;
+
+namespace DraveLio_Provider.Service
+{
+	/// <summary>
+	/// Holds one shared endpoint and binding for every service client; the static constructor fills
+	/// both before first use.
+	/// </summary>
+	public static class NKServiceConfig
+	{
+		public static EndpointAddress Address { get; set; }
+
+		public static Binding Binding { get; set; }
+
+		static BasicHttpSecurityMode securityMode = BasicHttpSecurityMode.Transport;
+
+		static NKServiceConfig()
+		{
+			SetEndpointBinding();
+		}
+
+		static void SetEndpointBinding()
+		{
+			try
+			{
+				var bindingName = "BasicHttpsBinding";
+				Address = new EndpointAddress("https://services.sample-host.example/v0.0.1.12/NKService.svc");
+
+				var basic = new BasicHttpBinding(securityMode)
+				{
+					Name = bindingName,
+					OpenTimeout = new TimeSpan(0, 1, 0),
+					ReceiveTimeout = new TimeSpan(0, 1, 0),
+					SendTimeout = new TimeSpan(0, 1, 0),
+					AllowCookies = false,
+					MaxReceivedMessageSize = Int32.MaxValue,
+					ReaderQuotas = XmlDictionaryReaderQuotas.Max,
+
+				};
+
+				Binding = basic;
+
+				
+			}
+
+			catch (Exception ex)
+			{
+
+			}
+		}
+
+		public static NKServiceClient GetService()
+		{
+			// Rebuilds both values when either was never set, so a client is not built with a null
+			// binding or address.
+			if (Address == null || Binding == null)
+			{
+				SetEndpointBinding();
+			}
+
+			var svc = new NKServiceClient(Binding, Address);
+
+			
+
+			return svc;
+		}
+	}
+}

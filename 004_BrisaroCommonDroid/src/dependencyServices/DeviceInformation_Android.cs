@@ -1,0 +1,77 @@
+using DraveLio.Common.DependencyServices;
+using Xamarin.Forms;
+using Android.OS;
+using Android.Telephony;
+using Firebase.Iid;
+using Serilog;
+
+namespace brisaro.Common.Droid.dependencyServices
+{
+    /// <summary>
+    /// Android backing for IDeviceInformation; all members read live values on each access.
+    /// </summary>
+    internal class DeviceInformation_Android : IDeviceInformation
+    {
+
+        TelephonyManager telephonyManager { get; set; }
+
+        public DeviceInformation_Android()
+        {
+            // Needs the Forms context to be set, so it must not be constructed before Forms is
+            // initialised.
+            var manager = Forms.Context.GetSystemService(Android.Content.Context.TelephonyService);
+            telephonyManager = manager as TelephonyManager;
+        }
+        public string DeviceId
+        {
+            get
+            {
+                // Reading the device id requires phone-state permission on newer Android versions.
+                return telephonyManager.DeviceId;
+            }
+        }
+
+        public string DeviceInformation
+        {
+            get
+            {
+                return Build.Model;
+            }
+        }
+
+        public string OSVersion
+        {
+            get
+            {
+                // Reports the telephony software version, not the Android release.
+                return telephonyManager.DeviceSoftwareVersion;
+            }
+        }
+
+        public string Brand
+        {
+            get
+            {
+                return Build.Brand;
+            }
+        }
+
+        public string Carrier
+        {
+            get
+            {
+                // Returns the same value as Brand.
+                return Build.Brand;
+            }
+        }
+
+        public string NotificationToken
+        {
+            get
+            {
+                // Null until Firebase has issued a token.
+                return FirebaseInstanceId.Instance.Token;
+            }
+        }
+    }
+}
