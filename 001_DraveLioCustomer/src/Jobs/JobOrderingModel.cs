@@ -1,5 +1,6 @@
 using System;
 using Brisaro.DataContracts.Jobs;
+using DraveLio_Provider.Service;
 using Brisaro.Common.IdentityHelpers;
 using Xamarin.Forms;
 using MIVOBEX.Models;
@@ -168,7 +169,7 @@ namespace DraveLio_Customer.Jobs
             string response = "";
             this.IsBusy = false;
             this.IsBusy = true;
-            Stripe x = new Stripe("https://services.example/api/v0.1.1/api/MIVOBEX/");
+            Stripe x = new Stripe(DraveLio.Common.Infrastructure.Program.PAYMENTS_URL);
             chargeRequest.Token = token;
             response = await x.Checkout(chargeRequest);
             // After the await the code may not be on the UI thread, and these properties feed

@@ -2,6 +2,7 @@ using Brisaro.Common.IdentityHelpers;
 using System;
 using System.Collections.ObjectModel;
 using Brisaro.DataContracts.Jobs;
+using DraveLio_Provider.Service;
 using Xamarin.Forms;
 
 namespace DraveLio_Customer.Jobs

@@ -4,7 +4,6 @@ using DraveLio_Customer.Jobs;
 using Xamarin.Forms;
 using DraveLio.Common.CustomControl;
 using DraveLio.Common.LocationHelper;
-using Brisaro.Common.Utilities;
 using Brisaro.DataContracts.Jobs;
 using System.Threading.Tasks;
 using DraveLio.Common;

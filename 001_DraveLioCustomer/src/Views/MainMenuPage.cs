@@ -11,7 +11,6 @@ using System.ComponentModel;
 using Brisaro.Common.IdentityHelpers;
 using DraveLio.Common.Views;
 using DraveLio.Common.Resources;
-using Brisaro.DataContracts.DataModels;
 
 namespace DraveLio_Customer.Views
 {

@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using Com.Moor.NextDoorKid.Common;
-using DraveLio_Common.Location;
 using DraveLio_Customer.Jobs;
 using Brisaro.DataContracts.Jobs;
 using DraveLio.Common;
 using DraveLio.Common.CustomControl;
-using DraveLio.Common.DataContracts.EventArgs;
 using DraveLio.Common.DataContracts.MobileOnly;
 using DraveLio.Common.Infrastructure;
 using DraveLio.Common.LocationHelper;
 using DraveLio.Common.Resources;
-
-using NextdoorKid.API;
 
 using MIVOBEX;
 

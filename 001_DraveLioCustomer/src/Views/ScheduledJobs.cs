@@ -1,6 +1,5 @@
 using System.Linq;
 
-using DraveLio_Common.Jobs;
 using DraveLio_Customer.Jobs;
 using Brisaro.DataContracts.Jobs;
 using DraveLio.Common;

@@ -20,7 +20,7 @@ namespace DraveLio_Provider.Models
                 connectReturn.AccessToken = DraveLio.Common.Helpers.Settings.AccessToken;
                 var client = new HttpClient();
                 var response = await( await client.PostAsync(
-               "https://services.sample-host.example/api/v0.1.1/api/MIVOBEX//stripe/connect",
+               DraveLio.Common.Infrastructure.Program.STRIPE_CONNECT_API,
                new StringContent(JsonConvert.SerializeObject(connectReturn), Encoding.UTF8, "application/json")
            )).Content.ReadAsStringAsync();
 

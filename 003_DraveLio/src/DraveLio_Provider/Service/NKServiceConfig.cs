@@ -28,7 +28,7 @@ namespace DraveLio_Provider.Service
 			try
 			{
 				var bindingName = "BasicHttpsBinding";
-				Address = new EndpointAddress("https://services.sample-host.example/v0.0.1.12/NKService.svc");
+				Address = new EndpointAddress(DraveLio.Common.Infrastructure.Program.SERVICE_URL);
 
 				var basic = new BasicHttpBinding(securityMode)
 				{

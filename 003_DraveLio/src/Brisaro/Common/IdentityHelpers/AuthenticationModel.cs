@@ -442,6 +442,13 @@ namespace Brisaro.Common.IdentityHelpers
 
         }
 
+        public void GetUser(string userName, string password)
+        {
+            IsBusy = true;
+            svc.GetUserCompleted += Svc_GetUserCompleted;
+            svc.GetUserAsync(userName, password);
+        }
+
         void Svc_GetUserCompleted(object sender, GetUserCompletedEventArgs e)
         {
 
