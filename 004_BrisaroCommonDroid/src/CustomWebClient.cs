@@ -1,7 +1,6 @@
 using Android.Graphics;
 using Android.Webkit;
 using System;
-using JavaNetURI = Java.Net.URI;
 
 namespace Brisaro.Common.Droid
 {

@@ -14,6 +14,7 @@ using DraveLio.Common.Resources;
 using System;
 using brisaro.Common.Droid.dependencyServices;
 
+[assembly: ExportRenderer(typeof(DraveLio.Common.Views.NoteLabel), typeof(brisaro.Common.Droid.CustomRenderers.CustomLabelRenderer))]
 namespace brisaro.Common.Droid.CustomRenderers
 {
     internal class CustomLabelRenderer : LabelRenderer

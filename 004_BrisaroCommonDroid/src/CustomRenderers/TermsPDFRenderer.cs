@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Android.Graphics;
-using Android.Graphics.Pdf;
 using System.IO;
 using Android.Content;
 using Android.OS;
-using Java.IO;
 using Android.OS.Storage;
 using System.Linq;
 using Android.Webkit;
 using Android.App;
-using Java.Net;
 using Serilog;
 using Android.Util;
 

@@ -13,6 +13,7 @@ using brisaro.Common.Droid.Authentication;
 using DraveLio.Common.DependencyServices;
 using Brisaro.DataContracts.Users;
 
+[assembly: Xamarin.Forms.Dependency(typeof(brisaro.Common.Droid.Location.LocationListener))]
 namespace brisaro.Common.Droid.Location
 {
     //Allows the app to listen for location events
@@ -33,7 +34,7 @@ namespace brisaro.Common.Droid.Location
         private void OnLocationUpdated()
         {
             if (LocationUpdated != null)
-                LocationUpdated(this, new LocationUpdatedEventArgs());
+                LocationUpdated(this, new LocationUpdatedEventArgs { Coordinates = LocationUpdates.Coords[LocationUpdates.Coords.Count - 1] });
         }
 
         /// <summary>

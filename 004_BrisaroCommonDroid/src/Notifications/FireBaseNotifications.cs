@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Gms.Common;
 using Android.OS;
-using Android.Support.V4.Content;
 using Android.Util;
 using Firebase.Iid;
 using Firebase.Messaging;

@@ -1,5 +1,4 @@
 using Android.App;
-using Android.Preferences;
 using Android.Util;
 using Firebase.Messaging;
 using Brisaro.DataContracts.Users;

@@ -9,10 +9,10 @@ using Android.Support.CustomTabs;
 using Android.Views;
 using Android.Widget;
 using Auth0.SDK;
-using Auth0.SDK.Android;
 using Brisaro.DataContracts.Users;
 using DraveLio.Common.IdentityHelpers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(brisaro.Common.Droid.dependencyServices.Auth0Service))]
 namespace brisaro.Common.Droid.dependencyServices
 {
     /// <summary>
@@ -48,15 +48,15 @@ namespace brisaro.Common.Droid.dependencyServices
         }
 
         /// <summary>
-        /// Opens the hosted sign-in page rather than the Auth0 client, passing whether the user is
-        /// a provider as a query value.
+        /// Opens the hosted sign-in page rather than the Auth0 client, passing the state and whether
+        /// the user is a provider as query values.
         /// </summary>
         public void Login()
         {
 			context = ShareMainActivity.getContext();
 
 			var client = new Auth0Client(Auth0Domain, Auth0ClientId);
-			var url = $"https://signin.example/auth?isProvider={DraveLio.Common.Infrastructure.Program.IsProvider}";
+			var url = Brisaro.Common.IdentityHelpers.AuthenticationModel.AuthUrl(DraveLio.Common.Infrastructure.Program.IsProvider);
 			var builder = new CustomTabsIntent.Builder()
             .SetStartAnimations(context, Resource.Animation.abc_grow_fade_in_from_bottom, Resource.Animation.abc_shrink_fade_out_from_bottom )
             .EnableUrlBarHiding()

@@ -5,6 +5,7 @@ using Android.Telephony;
 using Firebase.Iid;
 using Serilog;
 
+[assembly: Dependency(typeof(brisaro.Common.Droid.dependencyServices.DeviceInformation_Android))]
 namespace brisaro.Common.Droid.dependencyServices
 {
     /// <summary>

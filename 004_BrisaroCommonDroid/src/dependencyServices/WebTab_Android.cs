@@ -2,11 +2,13 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Net;
+using Android.OS;
 using Android.Support.CustomTabs;
 using DraveLio.Common.Infrastructure;
 using Serilog;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(brisaro.Common.Droid.dependencyServices.WebTab))]
 namespace brisaro.Common.Droid.dependencyServices
 {
     /// <summary>
@@ -64,17 +66,17 @@ namespace brisaro.Common.Droid.dependencyServices
             customTabsIntent.Intent.AddFlags(ActivityFlags.ExcludeFromRecents);
             customTabsIntent.Intent.AddFlags(ActivityFlags.NoHistory);
             customTabsIntent.LaunchUrl(this, uri);
-            tabShown = true;
         }
 
         protected override void OnResume()
         {
-            // The first resume comes while launching and tabShown is still false; the next resume
-            // means the user came back from the tab, so the activity finishes.
+            // The first resume comes while launching, so tabShown is set only after it; the next
+            // resume means the user came back from the tab, so the activity finishes.
             if (tabShown)
             {
                 Finish();
             }
+            tabShown = true;
             base.OnResume();
         }
 

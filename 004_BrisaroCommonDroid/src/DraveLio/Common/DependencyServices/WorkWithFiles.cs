@@ -4,6 +4,7 @@ using Android.Webkit;
 
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(DraveLio.Common.DependencyServices.WorkWithFiles))]
 namespace DraveLio.Common.DependencyServices
 {
     public class WorkWithFiles : IWorkWithFiles
