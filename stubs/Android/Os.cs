@@ -113,13 +113,14 @@ namespace StandIn
         }
 
         /// <summary>
-        /// Waits until the main thread is idle with no operation or HTTP request in flight.
+        /// Waits until the main thread is idle with no operation or HTTP request in flight, but for those
+        /// waiting on the person (open alerts).
         /// </summary>
         public void Settle(int timeoutMs = 30000)
         {
             var until = Environment.TickCount64 + timeoutMs;
             for (var quiet = 0; quiet < 4 && Environment.TickCount64 < until; Thread.Sleep(25))
-                quiet = Volatile.Read(ref pending) == 0 && Volatile.Read(ref ops) == 0 && Interlocked.Read(ref http) == 0 ? quiet + 1 : 0;
+                quiet = Volatile.Read(ref pending) == 0 && Volatile.Read(ref ops) <= Alerts.Count && Interlocked.Read(ref http) == 0 ? quiet + 1 : 0;
         }
 
         void Loop()
