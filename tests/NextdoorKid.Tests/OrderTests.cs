@@ -1,0 +1,124 @@
+using Brisaro.DataContracts.Location;
+using DraveLio.Common;
+using DraveLio.Common.Resources;
+using DraveLio_Customer.Views;
+using Xunit;
+
+namespace NextdoorKid.Tests
+{
+    public class OrderTests
+    {
+        static Customer RegisteredCustomerOrdering()
+        {
+            var c = new Customer();
+            c.Register();
+            c.Tap(Strings.OrderBtnText);
+            Assert.True(c.Phone.WaitFor("Mow lawn"), c.Screen);
+            return c;
+        }
+
+        static Location JobLocation(Customer c) => c.Main(() => ((OrderJobPage)SharedApp.CurrentSharedApp.NavPage.CurrentPage).Model.JobLocation);
+
+        static void AlertSays(Customer c, string message)
+        {
+            Assert.Contains(message, c.Screen);
+            c.Tap(Strings.Okay);
+        }
+
+        [Fact]
+        public void An_order_through_all_steps_reaches_the_checkout_and_then_the_upcoming_jobs()
+        {
+            using var c = RegisteredCustomerOrdering();
+            c.Tap("Rake leaves");
+            c.Tap("Next");
+            c.Tap("Medium");
+            c.Tap("Next");
+            c.Tap(Strings.HomeLocation);
+            Assert.Equal("12 Elm St", JobLocation(c).Address);
+            c.Tap("Next");
+            c.Type(Strings.description, "Leaves under the oak");
+            var day = System.DateTime.Today.AddDays(2);
+            c.Type("Date", day.ToString("yyyy-MM-dd"));
+            c.Type("Time", "14:30");
+            var screen = c.Tap("Next");
+            Assert.Contains("Rake leaves", screen);
+            Assert.Contains("$35.00", screen);
+            Assert.Contains(day.ToString("MMM d, yyyy") + " 2:30 PM", screen);
+            screen = c.Tap("Confirm");
+            Assert.Contains("stripe/checkout?amt=35", screen);
+            c.Tap("Pay");
+            Assert.True(c.Phone.WaitFor("Unpaid"), c.Screen);
+            c.Tap(Strings.Okay);
+            Assert.Contains("MainMenuPage", c.Screen);
+
+            c.Tap(Strings.UpcomingJobsBtnText);
+            Assert.True(c.Phone.WaitFor("Leaves under"), c.Screen);
+            Assert.Contains(day.ToString("MMM d, yyyy") + " 2:30 PM", c.Screen);
+        }
+
+        [Fact]
+        public void Each_Next_refuses_its_empty_step_with_its_message()
+        {
+            using var c = RegisteredCustomerOrdering();
+            c.Tap("Next");
+            AlertSays(c, Strings.ChooseJobType);
+            c.Tap("Mow lawn");
+            c.Tap("Next");
+            c.Tap("Next");
+            AlertSays(c, Strings.ChooseJobSilze);
+            c.Tap("Small");
+            c.Tap("Next");
+            c.Tap("Next");
+            AlertSays(c, Strings.ChooseLocation);
+            c.Tap(Strings.HomeLocation);
+            c.Tap("Next");
+            c.Tap("Next");
+            AlertSays(c, Strings.provideJobDescription);
+            Assert.DoesNotContain("Confirm", c.Screen);
+        }
+
+        [Fact]
+        public void The_current_location_is_geocoded_from_the_best_of_several_fixes()
+        {
+            using var c = RegisteredCustomerOrdering();
+            c.Tap("Mow lawn");
+            c.Tap("Next");
+            c.Tap("Small");
+            c.Tap("Next");
+            c.Tap(Strings.CurrentLocation);
+            c.Tap("Allow");
+            c.Tap(Strings.CurrentLocation);
+            c.Do("gps 41.1 -87.1 5");
+            Assert.Equal(41.1m, JobLocation(c).Latitude);
+            c.Do("gps 42.2 -88.2 80");
+            c.Tap(Strings.CurrentLocation);
+            var location = JobLocation(c);
+            Assert.Equal(41.1m, location.Latitude);
+            Assert.Equal(-87.1m, location.Longitude);
+            Assert.False(string.IsNullOrWhiteSpace(location.Address));
+        }
+
+        [Fact]
+        public void A_different_address_is_geocoded_and_Cancel_leaves_the_location_unset()
+        {
+            using var c = RegisteredCustomerOrdering();
+            c.Tap("Shovel snow");
+            c.Tap("Next");
+            c.Tap("One-car");
+            c.Tap("Next");
+            c.Tap(Strings.DifferentAddress);
+            c.Tap(Strings.cancel);
+            c.Tap("Next");
+            AlertSays(c, Strings.ChooseLocation);
+            Assert.Null(JobLocation(c).Address);
+
+            c.Tap(Strings.DifferentAddress);
+            c.Type("Address", "7 Oak Ave");
+            c.Type("City", "Shelbyville");
+            c.Tap("Submit");
+            var location = JobLocation(c);
+            Assert.Equal("7 Oak Ave", location.Address);
+            Assert.NotNull(location.Latitude);
+        }
+    }
+}
