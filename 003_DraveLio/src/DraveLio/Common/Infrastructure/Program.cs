@@ -15,12 +15,12 @@ namespace DraveLio.Common.Infrastructure
         /// </summary>
         public static readonly string State = Guid.NewGuid().ToString("N");
 
-        public static readonly string AUTH_URL = Setting("NK_AUTH_URL", "https://authentication.example");
-        public static readonly string STRIPE_CONNECT_URL = Setting("NK_STRIPE_CONNECT_URL", "https://authentication.example/stripe/connect");
-        public static readonly string SERVICE_URL = Setting("NK_SERVICE_URL", "https://services.sample-host.example/v0.0.1.12/NKService.svc");
-        public static readonly string PAYMENTS_URL = Setting("NK_PAYMENTS_URL", "https://services.example/api/v0.1.1/api/MIVOBEX/");
-        public static readonly string STRIPE_CONNECT_API = Setting("NK_STRIPE_CONNECT_API", "https://services.sample-host.example/api/v0.1.1/api/MIVOBEX//stripe/connect");
-        public static readonly string DOCS_VIEWER = Setting("NK_DOCS_VIEWER", "http://docs.google.com/gview?embedded=true&url={0}");
+        public static string AUTH_URL = Setting("NK_AUTH_URL", "https://authentication.example");
+        public static string STRIPE_CONNECT_URL = Setting("NK_STRIPE_CONNECT_URL", "https://authentication.example/stripe/connect");
+        public static string SERVICE_URL = Setting("NK_SERVICE_URL", "https://services.sample-host.example/v0.0.1.12/NKService.svc");
+        public static string PAYMENTS_URL = Setting("NK_PAYMENTS_URL", "https://services.example/api/v0.1.1/api/MIVOBEX/");
+        public static string STRIPE_CONNECT_API = Setting("NK_STRIPE_CONNECT_API", "https://services.sample-host.example/api/v0.1.1/api/MIVOBEX//stripe/connect");
+        public static string DOCS_VIEWER = Setting("NK_DOCS_VIEWER", "http://docs.google.com/gview?embedded=true&url={0}");
 
         static string Setting(string name, string defaultValue)
         {
