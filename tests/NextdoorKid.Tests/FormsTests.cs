@@ -23,6 +23,18 @@ namespace NextdoorKid.Tests
         }
 
         [Fact]
+        public void An_intent_from_the_checkout_page_reaches_OnStripeSuccess_with_its_token()
+        {
+            using var c = new Customer();
+            string token = null;
+            EventHandler<DraveLio_Customer.StripeEventArgs> finished = (s, e) => token = e.Token;
+            DraveLio_Customer.App.StripeFinished += finished;
+            try { c.Do("open brisaroc://stripe#token=abc"); }
+            finally { DraveLio_Customer.App.StripeFinished -= finished; }
+            Assert.Equal("abc", token);
+        }
+
+        [Fact]
         public void HandleAuthCallback_refuses_a_wrong_or_missing_state()
         {
             using var c = new Customer();

@@ -1,4 +1,7 @@
+using Brisaro.Common.IdentityHelpers;
 using Brisaro.DataContracts.Location;
+using Brisaro.DataContracts.Users;
+using DraveLio_Customer.Jobs;
 using DraveLio.Common;
 using DraveLio.Common.Resources;
 using DraveLio_Customer.Views;
@@ -54,6 +57,17 @@ namespace NextdoorKid.Tests
             c.Tap(Strings.UpcomingJobsBtnText);
             Assert.True(c.Phone.WaitFor("Leaves under"), c.Screen);
             Assert.Contains(day.ToString("MMM d, yyyy") + " 2:30 PM", c.Screen);
+        }
+
+        [Fact]
+        public void A_bad_token_gives_the_model_the_servers_message()
+        {
+            using var c = new Customer();
+            var jobs = c.Main(() => new PendingJobs());
+            c.Main(() => { AuthenticationModel.DevUser = new DeviceUser { Token = "bad" }; jobs.UpdateJobList(); return 0; });
+            _ = c.Screen;
+            Assert.Contains("Unknown token", jobs.Message);
+            Assert.False(jobs.IsBusy);
         }
 
         [Fact]

@@ -75,6 +75,7 @@ namespace NextdoorKid.Tests
             Assert.True(c.Phone.WaitFor("MainMenuPage"), c.Screen);
             Assert.DoesNotContain("New account", c.Screen);
             Assert.Equal("Ann Lee", c.Main(() => AuthenticationModel.DevUser.Name));
+            Assert.NotNull(c.Main(() => DraveLio.Common.Helpers.Settings.AccessToken));
 
             var token = c.Main(() => AuthenticationModel.DevUser.Token);
             c.Phone.Quit();
