@@ -41,8 +41,8 @@ namespace NextdoorKid.Tests
             c.Tap("Next");
             c.Type(Strings.description, "Leaves under the oak");
             var day = System.DateTime.Today.AddDays(2);
-            c.Type("Date", day.ToString("yyyy-MM-dd"));
             c.Type("Time", "14:30");
+            c.Type("Date", day.ToString("yyyy-MM-dd"));
             var screen = c.Tap("Next");
             Assert.Contains("Rake leaves", screen);
             Assert.Contains("$35.00", screen);

@@ -352,6 +352,7 @@ namespace DraveLio_Customer.Views
                     Time = DateTime.Now - DateTime.Today
                 };
             timePicker.Unfocused += TimePicker_Unfocused;
+            SelectedDateTime = datePicker.Date.Add(timePicker.Time);
 
             StackLayout stack = new StackLayout()
             {
@@ -374,8 +375,8 @@ namespace DraveLio_Customer.Views
 
             dtPicker.ValidFunc = () =>
                 {
-                    // SelectedDateTime stays at DateTime's default until a date is picked, so an
-                    // untouched date picker gives year 1 here.
+                    // SelectedDateTime starts as the date and time the pickers show, so untouched
+                    // pickers give today at the current time here.
                     if (!string.IsNullOrWhiteSpace(descriptionEntry.Text))
                     {
                         Model.SelectedAvailability.BeginningDT = SelectedDateTime;
@@ -443,9 +444,8 @@ namespace DraveLio_Customer.Views
 
         void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
-            // NewDate is at midnight, so picking a date drops any time already chosen until the
-            // time picker loses focus again.
-            SelectedDateTime = e.NewDate;
+            // NewDate is at midnight, so the time already chosen is added back.
+            SelectedDateTime = e.NewDate.Add(SelectedDateTime.TimeOfDay);
         }
 
 
