@@ -67,6 +67,25 @@ namespace NextdoorKid.Tests
         }
 
         [Fact]
+        public void A_refused_registration_shows_the_servers_message_once_and_keeps_the_form()
+        {
+            using var c = new Customer();
+            c.Tap("New account");
+            c.Type("First name", "Bob");
+            c.Tap("Register");
+            c.Tap("Okay");
+            c.Do("back");
+            c.Tap("Yes");
+            c.Do("back");
+            c.Tap("Yes");
+            Assert.True(c.Phone.WaitFor("Registration needs"), c.Screen);
+            c.Tap(Strings.Okay);
+            Assert.DoesNotContain("Registration needs", c.Screen);
+            Assert.Contains("RegistrationView", c.Screen);
+            Assert.True(c.Main(() => AuthenticationModel.DevUser.NeedsToRegister));
+        }
+
+        [Fact]
         public void A_restart_refreshes_the_saved_user_and_an_unknown_token_clears_it()
         {
             using var c = new Customer();

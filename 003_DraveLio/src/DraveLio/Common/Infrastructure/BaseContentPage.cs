@@ -32,9 +32,12 @@ namespace DraveLio.Common.Infrastructure
             model.PropertyChanged += Model_PropertyChanged;
         }
 
+        /// <summary>
+        /// A page taken off the screen (no Parent) leaves the message to the pages still shown.
+        /// </summary>
         void Model_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == BaseModel.MessageProperty.PropertyName && !string.IsNullOrWhiteSpace(model.Message))
+            if (e.PropertyName == BaseModel.MessageProperty.PropertyName && !string.IsNullOrWhiteSpace(model.Message) && Parent != null)
                 ShowMessage();
         }
 
