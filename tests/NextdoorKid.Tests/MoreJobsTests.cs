@@ -60,7 +60,7 @@ namespace NextdoorKid.Tests
             c.Type(Strings.username, "nobody@example.test");
             c.Type(Strings.password, "secret");
             c.Tap(Strings.Login);
-            Assert.True(c.Phone.WaitFor(Strings.Okay), c.Screen);
+            Assert.True(c.Phone.WaitFor("No registered user has that email."), c.Screen);
             Assert.False(c.Main(() => AuthenticationModel.IsLoggedIn));
             c.Tap(Strings.Okay);
 
