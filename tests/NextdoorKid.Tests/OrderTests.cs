@@ -20,6 +20,14 @@ namespace NextdoorKid.Tests
             return c;
         }
 
+        static void ChooseTypeAndSize(Customer c, string type, string size)
+        {
+            c.Tap(type);
+            c.Tap("Next");
+            c.Tap(size);
+            c.Tap("Next");
+        }
+
         static Location JobLocation(Customer c) => c.Main(() => ((OrderJobPage)SharedApp.CurrentSharedApp.NavPage.CurrentPage).Model.JobLocation);
 
         static void AlertSays(Customer c, string message)
@@ -32,10 +40,7 @@ namespace NextdoorKid.Tests
         public void An_order_through_all_steps_reaches_the_checkout_and_then_the_upcoming_jobs()
         {
             using var c = RegisteredCustomerOrdering();
-            c.Tap("Rake leaves");
-            c.Tap("Next");
-            c.Tap("Medium");
-            c.Tap("Next");
+            ChooseTypeAndSize(c, "Rake leaves", "Medium");
             c.Tap(Strings.HomeLocation);
             Assert.Equal("12 Elm St", JobLocation(c).Address);
             c.Tap("Next");
@@ -95,10 +100,7 @@ namespace NextdoorKid.Tests
         public void The_current_location_is_geocoded_from_the_best_of_several_fixes()
         {
             using var c = RegisteredCustomerOrdering();
-            c.Tap("Mow lawn");
-            c.Tap("Next");
-            c.Tap("Small");
-            c.Tap("Next");
+            ChooseTypeAndSize(c, "Mow lawn", "Small");
             c.Tap(Strings.CurrentLocation);
             c.Tap("Allow");
             c.Tap(Strings.CurrentLocation);
@@ -116,10 +118,7 @@ namespace NextdoorKid.Tests
         public void A_different_address_is_geocoded_and_Cancel_leaves_the_location_unset()
         {
             using var c = RegisteredCustomerOrdering();
-            c.Tap("Shovel snow");
-            c.Tap("Next");
-            c.Tap("One-car");
-            c.Tap("Next");
+            ChooseTypeAndSize(c, "Shovel snow", "One-car");
             c.Tap(Strings.DifferentAddress);
             c.Tap(Strings.cancel);
             c.Tap("Next");
