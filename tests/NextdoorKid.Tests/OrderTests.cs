@@ -65,6 +65,24 @@ namespace NextdoorKid.Tests
         }
 
         [Fact]
+        public void Cancel_on_the_confirmation_submits_nothing_and_a_new_order_starts_at_the_job_types()
+        {
+            using var c = RegisteredCustomerOrdering();
+            ChooseTypeAndSize(c, "Shovel snow", "One-car");
+            c.Tap(Strings.HomeLocation);
+            c.Tap("Next");
+            c.Type(Strings.description, "Clear the drive");
+            Assert.Contains("Confirm", c.Tap("Next"));
+            Assert.Contains("MainMenuPage", c.Tap(Strings.cancel));
+
+            c.Tap(Strings.UpcomingJobsBtnText);
+            Assert.Empty(c.Main(() => ((ScheduledJobs)SharedApp.CurrentSharedApp.NavPage.CurrentPage).Model.JobList));
+            c.Do("back");
+            c.Tap(Strings.OrderBtnText);
+            Assert.True(c.Phone.WaitFor("Mow lawn"), c.Screen);
+        }
+
+        [Fact]
         public void A_bad_token_gives_the_model_the_servers_message()
         {
             using var c = new Customer();

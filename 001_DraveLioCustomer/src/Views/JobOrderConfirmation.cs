@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DraveLio.Common;
 using DraveLio.Common.CustomControl;
 using DraveLio.Common.Resources;
 using DraveLio_Customer.Jobs;
@@ -8,7 +9,7 @@ using Xamarin.Forms;
 namespace DraveLio_Customer.Views
 {
     /// <summary>
-    /// Shows the order for a last look: Confirm reports it, Cancel takes this view away again.
+    /// Shows the order for a last look: Confirm reports it, Cancel drops it.
     /// </summary>
     public class JobOrderConfirmation : ContentView
     {
@@ -41,13 +42,11 @@ namespace DraveLio_Customer.Views
         }
 
         /// <summary>
-        /// The page hid its last child when it showed this view, so that child is shown again.
+        /// Drops the order without submitting it and goes back to the main menu, where a new order starts.
         /// </summary>
         void CancelBtn_Clicked(object sender, EventArgs e)
         {
-            var layout = (Layout<View>)Parent;
-            layout.Children.Remove(this);
-            layout.Children.Last().IsVisible = true;
+            SharedApp.CurrentSharedApp.NavPage.PopToRootAsync();
         }
     }
 }
