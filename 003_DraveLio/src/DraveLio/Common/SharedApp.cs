@@ -1,4 +1,3 @@
-using System.Net;
 using DraveLio.Common.Infrastructure;
 using Xamarin.Forms;
 
@@ -25,8 +24,7 @@ namespace DraveLio.Common
         /// </summary>
         public void Terms_Privacy_Clicked(string type)
         {
-            var document = type.ToUpper() == "PRIVACY" ? "/content/Privacy.pdf" : "/content/Terms.pdf";
-            DependencyService.Get<IWebTab>().LaunchUrl(string.Format(Program.DOCS_VIEWER, WebUtility.UrlEncode(Program.AUTH_URL + document)));
+            DependencyService.Get<IWebTab>().LaunchUrl(Program.DocumentUrl(type.ToUpper() == "PRIVACY" ? "Privacy.pdf" : "Terms.pdf"));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 
 namespace DraveLio.Common.Infrastructure
 {
@@ -21,6 +22,15 @@ namespace DraveLio.Common.Infrastructure
         public static string PAYMENTS_URL = Setting("NK_PAYMENTS_URL", "https://services.example/api/v0.1.1/api/MIVOBEX/");
         public static string STRIPE_CONNECT_API = Setting("NK_STRIPE_CONNECT_API", "https://services.sample-host.example/api/v0.1.1/api/MIVOBEX//stripe/connect");
         public static string DOCS_VIEWER = Setting("NK_DOCS_VIEWER", "http://docs.google.com/gview?embedded=true&url={0}");
+
+        /// <summary>
+        /// The document viewer's address for a document of the sign-in site's content folder. The
+        /// document's address is URL-encoded so it can be passed as a query value to the viewer.
+        /// </summary>
+        public static string DocumentUrl(string document)
+        {
+            return string.Format(DOCS_VIEWER, WebUtility.UrlEncode(AUTH_URL + "/content/" + document));
+        }
 
         static string Setting(string name, string defaultValue)
         {

@@ -106,8 +106,7 @@ namespace DraveLio.Common.Views
 
 		private void launchTerms()
 		{
-			// The PDF address is URL-encoded so it can be passed as a query value to the viewer.
-			String url = string.Format(Program.DOCS_VIEWER, WebUtility.UrlEncode(Program.AUTH_URL + "/content/Terms.pdf"));
+			String url = Program.DocumentUrl("Terms.pdf");
 			IWebTab launcher = DependencyService.Get<IWebTab>();
 			// The handler is attached before launching, so the close event is not missed, and it
 			// detaches itself when it runs.
@@ -117,7 +116,7 @@ namespace DraveLio.Common.Views
 
 		private void launchPrivacy()
 		{
-			String url = string.Format(Program.DOCS_VIEWER, WebUtility.UrlEncode(Program.AUTH_URL + "/content/Privacy.pdf"));
+			String url = Program.DocumentUrl("Privacy.pdf");
 			IWebTab launcher = DependencyService.Get<IWebTab>();
 			launcher.DidDisappear += Launcher_Privacy_DidDisappear;
 			// Unlike the Terms launch, this one is posted to the main thread because it is reached
