@@ -23,6 +23,11 @@ namespace Android.OS
     {
         public static string Model => Os.Model;
         public static string Brand => Os.Brand;
+
+        public static class VERSION
+        {
+            public static string Release => Os.Release;
+        }
     }
 }
 
@@ -37,7 +42,6 @@ namespace Android.Content
 {
     [Flags]
     public enum ActivityFlags { ExcludeFromRecents = 0x800000, NoHistory = 0x40000000 }
-    public enum IntentUriType { AndroidAppScheme = 2 }
     public class ComponentName : Java.Lang.Object { }
 
     public class Context : Java.Lang.Object
@@ -68,6 +72,7 @@ namespace Android.Content
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, Java.Lang.Object value) { extras[name] = value; return this; }
+        public string GetStringExtra(string name) => extras.TryGetValue(name, out var value) ? value as string : null;
     }
 }
 

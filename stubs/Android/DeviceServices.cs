@@ -87,7 +87,7 @@ namespace Android.Telephony
             }
         }
 
-        public string DeviceSoftwareVersion => Os.SoftwareVersion;
+        public string NetworkOperatorName => Os.Carrier;
     }
 }
 

@@ -48,7 +48,7 @@ namespace Firebase.Messaging
     {
         readonly Notification notification;
 
-        internal RemoteMessage(string body) { notification = new Notification(body); }
+        internal RemoteMessage(string body) { notification = body == null ? null : new Notification(body); }
 
         public string From => "push";
         public Notification GetNotification() => notification;

@@ -33,7 +33,7 @@ namespace StandIn
     public class Os
     {
         public static Os Current { get; private set; }
-        public const string Model = "StandIn Phone", Brand = "standin", SoftwareVersion = "01", Locale = "en-US";
+        public const string Model = "StandIn Phone", Brand = "standin", Release = "10", Carrier = "StandIn Mobile", Locale = "en-US";
         static long http;
         static readonly MeterListener httpMeter = CountHttp();
 

@@ -55,7 +55,7 @@ namespace StandIn
         }
 
         /// <summary>
-        /// Runs one command on the main thread (tap N, type N TEXT, back, open URI, gps LAT LON ACCURACY, push TEXT),
+        /// Runs one command on the main thread (tap N, type N TEXT, back, open URI, gps LAT LON ACCURACY, push [TEXT]),
         /// lets what it started settle and returns the screen.
         /// </summary>
         public string Do(string command)
@@ -88,7 +88,7 @@ namespace StandIn
                     var fix = command.Split(' ').Skip(1).Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
                     ((LocationManager)os.SystemService(Android.Content.Context.LocationService)).Fix(fix[0], fix[1], (float)fix[2]);
                     return null;
-                case "push" when words.Length > 1: FirebaseMessagingService.Deliver(command.Substring(5)); return null;
+                case "push": FirebaseMessagingService.Deliver(words.Length > 1 ? command.Substring(5) : null); return null;
                 default: return "no such command or number: " + command;
             }
         }

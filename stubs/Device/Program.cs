@@ -8,7 +8,7 @@ var data = args.SkipWhile(a => a != "--data").Skip(1).FirstOrDefault()
     ?? typeof(Phone).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "DataDir").Value;
 var phone = Phone.Boot(typeof(brisaro.appcustomer.droid.MainActivity).Assembly, data);
 Console.WriteLine(phone.Screen);
-Console.WriteLine("commands: tap N | type N TEXT | back | open URI | gps LAT LON ACCURACY | push TEXT | quit");
+Console.WriteLine("commands: tap N | type N TEXT | back | open URI | gps LAT LON ACCURACY | push [TEXT] | quit");
 for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)
     Console.WriteLine(phone.Do(line));
 phone.Quit();

@@ -6,6 +6,10 @@ using DraveLio.Common.Infrastructure;
 using DraveLio.Common.Resources;
 using DraveLio_Customer.Jobs;
 using DraveLio_Customer.Views;
+using Android.Content;
+using brisaro.Common.Droid;
+using brisaro.Common.Droid.dependencyServices;
+using DraveLio.Common.Views;
 using Xamarin.Forms;
 using Xunit;
 
@@ -32,6 +36,34 @@ namespace NextdoorKid.Tests
             try { c.Do("open brisaroc://stripe#token=abc"); }
             finally { DraveLio_Customer.App.StripeFinished -= finished; }
             Assert.Equal("abc", token);
+        }
+
+        [Fact]
+        public void A_checkout_tab_recreated_after_its_process_died_stays_until_the_person_comes_back()
+        {
+            using var c = new Customer();
+            var url = Program.AUTH_URL + "/stripe/checkout?amt=25";
+            c.Main(() =>
+            {
+                WebTab.Tab = null;
+                var activity = SharedApplication.CurrentActivity;
+                activity.StartActivity(new Intent(activity, typeof(CustomActivity)).PutExtra("url", url));
+                return 0;
+            });
+            Assert.Contains("== Browser: " + url, c.Screen);
+            Assert.Contains(c.Main(() => StandIn.Os.Current.Stack), a => a is CustomActivity);
+            var screen = c.Do("back");
+            Assert.DoesNotContain("FATAL", screen);
+            Assert.DoesNotContain(c.Main(() => StandIn.Os.Current.Stack), a => a is CustomActivity);
+        }
+
+        [Fact]
+        public void A_note_label_whose_terms_span_is_the_last_tag_shows_the_text_after_it()
+        {
+            using var c = new Customer();
+            c.Main(() => Application.Current.MainPage.Navigation.PushModalAsync(new ContentPage { Content = new NoteLabel("Read the <span type=terms>Terms</span> first.") }));
+            c.Do("back");
+            Assert.Contains("Read the [1 Terms] first.", c.Screen);
         }
 
         [Fact]

@@ -40,6 +40,9 @@ namespace NextdoorKid.Tests
             using var http = new HttpClient();
             Assert.Contains(token, http.GetStringAsync(Program.AUTH_URL + "/debug/accounts").GetAwaiter().GetResult());
             Assert.Contains("Message: Hello there", c.Do("push Hello there"));
+            var screen = c.Do("push");
+            Assert.DoesNotContain("FATAL", screen);
+            Assert.Contains("From: push Message:", screen);
         }
 
         [Fact]

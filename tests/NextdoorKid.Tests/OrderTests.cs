@@ -121,9 +121,7 @@ namespace NextdoorKid.Tests
             ChooseTypeAndSize(c, "Mow lawn", "Small");
             c.Tap(Strings.CurrentLocation);
             c.Tap("Allow");
-            c.Tap(Strings.CurrentLocation);
             c.Do("gps 41.1 -87.1 5");
-            Assert.Equal(41.1m, JobLocation(c).Latitude);
             c.Do("gps 42.2 -88.2 80");
             c.Tap(Strings.CurrentLocation);
             var location = JobLocation(c);

@@ -17,12 +17,18 @@ namespace brisaro.Common.Droid.Authentication
 
         public static void RequestLocationPermission()
         {
-            // Requests through whichever activity last started, not this one, so that activity's
-            // permission callback is the one invoked.
+            // Started from whichever activity last started; this activity makes the request in
+            // OnCreate, so its permission callback is the one invoked.
             Current = SharedApplication.CurrentActivity;
+            Current.RunOnUiThread(() => Current.StartActivity(new Intent(Current, typeof(PermissionActivity))));
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
             const string permissions = Android.Manifest.Permission.AccessFineLocation;
             // Request code 5 is sent but not checked when the result arrives.
-            Current.RunOnUiThread(() => Current.RequestPermissions(new[] { permissions }, 5));
+            RequestPermissions(new[] { permissions }, 5);
         }
         public static event EventHandler<PermissionResultEventArgs> PermissionResultReturned;
         void OnPermissionResultReturned(bool granted)
@@ -33,8 +39,7 @@ namespace brisaro.Common.Droid.Authentication
             }
         }
         /// <summary>
-        /// Runs only if this activity receives the result; requests made through another activity
-        /// do not arrive here.
+        /// Reports the result of the request made in OnCreate, then closes this activity.
         /// </summary>
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults)
         {
@@ -47,6 +52,7 @@ namespace brisaro.Common.Droid.Authentication
                 OnPermissionResultReturned(false);
             }
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            Finish();
         }
     }
 }

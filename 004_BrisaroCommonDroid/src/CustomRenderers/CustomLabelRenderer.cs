@@ -55,7 +55,7 @@ namespace brisaro.Common.Droid.CustomRenderers
             {
                 var match = matches[i];
                 var type = match.Groups["type"].Value;
-                if (type.ToUpper() == "TERMS")
+                if (type.ToUpperInvariant() == "TERMS")
                 {
                     // The lead text runs up to the first '<' in the whole string, so it is correct
                     // only when the terms span is the first tag.
@@ -67,9 +67,9 @@ namespace brisaro.Common.Droid.CustomRenderers
                     // between the two spans begins.
                     var startIndex = matchIndex + match.Value.Length;
 
-                    // If no further span follows, IndexOf returns -1, the length turns negative
-                    // and Substring throws.
+                    // If no further span follows, the text between runs to the end.
                     spanindex = e.NewElement.Text.IndexOf("<span ", startIndex);
+                    if (spanindex < 0) spanindex = e.NewElement.Text.Length;
                     var stringlength = spanindex - startIndex;
                     Log.Debug("CLICKABLE_TEXT_INDEX", $"sIndex={startIndex}\r\nspanindex={spanindex}\r\nstringlength={stringlength}\r\ntextLength={e.NewElement.Text.Length}");
                     var secondString = e.NewElement.Text.Substring(startIndex, stringlength);
@@ -82,7 +82,7 @@ namespace brisaro.Common.Droid.CustomRenderers
                     ssb.Append(clickableTextToDisplay);
                     ssb.Append(secondString);
                 }
-                else if (type.ToUpper() == "PRIVACY")
+                else if (type.ToUpperInvariant() == "PRIVACY")
                 {
                     var privacyTextToDisplay = match.Groups["text"].Value;
                     privacyTextStartIndex = ssb.Length();

@@ -28,7 +28,7 @@ namespace brisaro.Common.Droid.CustomRenderers
                 {
                     // The listing result is discarded.
                     Resources.Assets.List("/");
-                    var inputStream = Resources.Assets.Open("Terms.pdf");
+                    using var inputStream = Resources.Assets.Open("Terms.pdf");
                     byte[] data = null;
                     using (MemoryStream memory = new MemoryStream())
                     {

@@ -47,20 +47,22 @@ namespace brisaro.Common.Droid.Location
             {
                 return true;
             }
-            // A new handler is attached on every ungranted call and never removed, so repeated
-            // calls start listening several times once granted.
-            PermissionActivity.PermissionResultReturned += (a, e) =>
-           {
-               if (e.Granted == true)
-               {
-                   StartListening();
-               }
-
-           };
+            // Removed before being added, so repeated ungranted calls start listening once when
+            // granted.
+            PermissionActivity.PermissionResultReturned -= PermissionActivity_PermissionResultReturned;
+            PermissionActivity.PermissionResultReturned += PermissionActivity_PermissionResultReturned;
 
             PermissionActivity.RequestLocationPermission();
 
             return false;
+        }
+
+        void PermissionActivity_PermissionResultReturned(object sender, Authentication.PermissionResultEventArgs e)
+        {
+            if (e.Granted == true)
+            {
+                StartListening();
+            }
         }
 
         public void StartListening()

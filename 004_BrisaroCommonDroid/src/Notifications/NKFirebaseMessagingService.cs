@@ -13,8 +13,8 @@ namespace brisaro.Common.Droid.Notifications
 
         public override void OnMessageReceived(RemoteMessage message)
         {
-            // GetNotification returns null for data-only messages, so this line throws for those.
-            Log.Debug(TAG, string.Format("From: {0}\r\nMessage: {1}", message.From, message.GetNotification().Body));
+            // GetNotification returns null for data-only messages, which log no body.
+            Log.Debug(TAG, string.Format("From: {0}\r\nMessage: {1}", message.From, message.GetNotification()?.Body));
         }
     }
 }

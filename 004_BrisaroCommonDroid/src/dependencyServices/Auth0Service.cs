@@ -62,10 +62,9 @@ namespace brisaro.Common.Droid.dependencyServices
             .EnableUrlBarHiding()
 			.SetShowTitle(true);
 			var customTabsIntent = builder.Build();
-			// SetFlags replaces flags, so the next call leaves only NoHistory set and
-			// ExcludeFromRecents is lost.
+			// SetFlags replaces flags, so NoHistory is added to ExcludeFromRecents.
 			customTabsIntent.Intent.SetFlags(ActivityFlags.ExcludeFromRecents);
-            customTabsIntent.Intent.SetFlags(ActivityFlags.NoHistory);
+            customTabsIntent.Intent.AddFlags(ActivityFlags.NoHistory);
 			var uri = Android.Net.Uri.Parse(url);
 			customTabsIntent.LaunchUrl(context, uri);
         }
@@ -146,7 +145,7 @@ namespace brisaro.Common.Droid.dependencyServices
             intent.Intent.SetFlags(ActivityFlags.ExcludeFromRecents);
             // Sets this app's package as the referrer using the android-app scheme.
             intent.Intent.PutExtra(Intent.ExtraReferrer,
-				Android.Net.Uri.Parse($"{IntentUriType.AndroidAppScheme}//{Context.PackageName}"));
+				Android.Net.Uri.Parse($"android-app://{Context.PackageName}"));
 			// Warmup must come before launch for the browser to preload; zero means no flags.
 			client.Warmup(0);
 			var callback = new CustomTabsClient.OnNavigationEventDelegate((navigationEvent, extras) =>

@@ -44,8 +44,7 @@ namespace brisaro.Common.Droid.dependencyServices
         {
             get
             {
-                // Reports the telephony software version, not the Android release.
-                return telephonyManager.DeviceSoftwareVersion;
+                return Build.VERSION.Release;
             }
         }
 
@@ -61,8 +60,7 @@ namespace brisaro.Common.Droid.dependencyServices
         {
             get
             {
-                // Returns the same value as Brand.
-                return Build.Brand;
+                return telephonyManager.NetworkOperatorName;
             }
         }
 

@@ -37,8 +37,8 @@ namespace brisaro.Common.Droid.dependencyServices
 
         public static void OnFinish()
 		{
-			// Tab is null if no LaunchUrl has run in this process, and this line would then throw.
-			if (Tab.DidDisappear != null)
+			// Tab is null if no LaunchUrl has run in this process, and then nothing is raised.
+			if (Tab?.DidDisappear != null)
 			{
                 Tab.DidDisappear(Tab, new WebTabEventArgs());
 			}
@@ -51,14 +51,13 @@ namespace brisaro.Common.Droid.dependencyServices
         bool tabShown;
 
         /// <summary>
-        /// Reads the static URL, not the intent extra, so Tab must be set before the activity
-        /// starts.
+        /// Reads the URL from the intent extra, which a recreated activity gets again.
         /// </summary>
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
 
-            var url = WebTab.Tab.Url;
+            var url = Intent.GetStringExtra("url");
             var uri = Android.Net.Uri.Parse(url);
             var builder = new CustomTabsIntent.Builder();
             builder.EnableUrlBarHiding();
