@@ -66,11 +66,15 @@ namespace NextdoorKid.Tests
             Assert.True(c.Phone.WaitFor("No registered user has that email."), c.Screen);
             Assert.False(c.Main(() => AuthenticationModel.IsLoggedIn));
             c.Tap(Strings.Okay);
+            c.Do("back");
 
+            Show(c, new ContentPage { Title = "Below" });
+            Show(c, c.Main(() => new LoginForm()));
+            c.Do("back");
             c.Type(Strings.username, c.Email);
             c.Tap(Strings.Login);
             Assert.True(c.Main(() => AuthenticationModel.IsLoggedIn));
-            Assert.DoesNotContain("LoginForm", c.Screen);
+            Assert.Contains("ContentPage - Below", c.Screen);
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace NextdoorKid.Tests
             Assert.Contains("Not logged in", screen);
             Assert.False(LoggedIn(c));
             Assert.DoesNotContain("RegistrationView", screen);
+            Assert.Contains("New account", c.Tap(Strings.OrderBtnText));
         }
 
         [Fact]

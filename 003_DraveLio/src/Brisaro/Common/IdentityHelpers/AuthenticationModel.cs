@@ -139,8 +139,8 @@ namespace Brisaro.Common.IdentityHelpers
 
 
 
-            // Subscribes on each call without unsubscribing, so repeated logins can run the
-            // completion handler more than once.
+            // Removed before being added, so repeated logins run the completion handler once.
+            auth0Service.AuthenticationFinished -= Auth0_AuthenticationFinished;
             auth0Service.AuthenticationFinished += Auth0_AuthenticationFinished;
             auth0Service.Login();
 
@@ -170,13 +170,16 @@ namespace Brisaro.Common.IdentityHelpers
             if (e.Error != null)
             {
                 Serilog.Log.Error(e.Error, "AuthenticationModel.Svc_GetUser_Auth0Completed");
+                alreadyWentThroughLogin = false;
                 Message = DraveLio.Common.Resources.Strings.ErrorReceivingFromService;
                 return;
             }
 
-            // Service errors keep the current user and only show a message; login is not finished.
+            // Service errors keep the current user and only show a message; login is not finished,
+            // so a later Login call can start the sign-in again.
             if (e.Result.IsError)
             {
+                alreadyWentThroughLogin = false;
                 this.Message = e.Result.Message;
                 return;
             }
@@ -351,7 +354,7 @@ namespace Brisaro.Common.IdentityHelpers
 
 
             // Set before parsing so a later Login call will not open sign-in a second time for
-            // this callback.
+            // this callback; a refused callback clears it again.
             alreadyWentThroughLogin = true;
             if (fragment != null)
             {
@@ -419,6 +422,7 @@ namespace Brisaro.Common.IdentityHelpers
             // differing state is refused.
             if (String.IsNullOrEmpty(expectedState) || !String.Equals(state, expectedState, StringComparison.Ordinal))
             {
+                alreadyWentThroughLogin = false;
                 throw new Exception("Not logged in");
             }
 
@@ -429,6 +433,7 @@ namespace Brisaro.Common.IdentityHelpers
 
             if (String.IsNullOrWhiteSpace(accessToken))
             {
+                alreadyWentThroughLogin = false;
                 throw new Exception("Not logged in");
             }
 

@@ -29,15 +29,23 @@ namespace DraveLio.Common.Infrastructure
             MainLayout.Children.Add(busy, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
             Content = MainLayout;
-            model.PropertyChanged += Model_PropertyChanged;
         }
 
         /// <summary>
-        /// A page taken off the screen (no Parent) leaves the message to the pages still shown.
+        /// The page follows its model's messages while it has a Parent, so a page taken off the
+        /// screen is not kept by a model that outlives it.
         /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            model.PropertyChanged -= Model_PropertyChanged;
+            if (Parent != null)
+                model.PropertyChanged += Model_PropertyChanged;
+        }
+
         void Model_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == BaseModel.MessageProperty.PropertyName && !string.IsNullOrWhiteSpace(model.Message) && Parent != null)
+            if (e.PropertyName == BaseModel.MessageProperty.PropertyName && !string.IsNullOrWhiteSpace(model.Message))
                 ShowMessage();
         }
 

@@ -13,8 +13,8 @@ namespace DraveLio.Common.Views
         Entry password;
 
         /// <summary>
-        /// The model is static, so every LoginForm instance shares it, and each new page adds
-        /// another PropertyChanged subscription.
+        /// The model is static, so every LoginForm instance shares it; a page holds its
+        /// PropertyChanged subscription only while it is shown.
         /// </summary>
         static LoginFormModel Model = new LoginFormModel();
 
@@ -36,6 +36,19 @@ namespace DraveLio.Common.Views
             Model.SetBinding(LoginFormModel.PasswordProperty, new Binding(Entry.TextProperty.PropertyName, BindingMode.TwoWay, source: password));
 
             BuildForm();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            Model.PropertyChanged -= Model_PropertyChanged;
+            Model.PropertyChanged += Model_PropertyChanged;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Model.PropertyChanged -= Model_PropertyChanged;
         }
 
         private void GoogsSignIn_Clicked(object sender, EventArgs e)
@@ -94,10 +107,11 @@ namespace DraveLio.Common.Views
 
         /// <summary>
         /// Success closes the modal on the UI thread, and failure copies the authentication message
-        /// into the form model.
+        /// into the form model. The handler detaches itself, so a closed page keeps no handler.
         /// </summary>
         private void Model_LoginFinished(object sender, System.EventArgs e)
         {
+            Model.LoginFinished -= Model_LoginFinished;
             if (Brisaro.Common.IdentityHelpers.AuthenticationModel.IsLoggedIn)
             {
                 Device.BeginInvokeOnMainThread(() =>
