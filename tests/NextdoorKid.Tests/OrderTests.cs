@@ -28,6 +28,21 @@ namespace NextdoorKid.Tests
             c.Tap("Next");
         }
 
+        /// <summary>
+        /// Orders a job at the home address through Confirm, which opens the checkout page, and gives its model.
+        /// </summary>
+        static JobOrderingModel OrderToCheckout(Customer c, string type, string size)
+        {
+            ChooseTypeAndSize(c, type, size);
+            c.Tap(Strings.HomeLocation);
+            c.Tap("Next");
+            c.Type(Strings.description, "Around the house");
+            c.Tap("Next");
+            var model = c.Main(() => ((OrderJobPage)SharedApp.CurrentSharedApp.NavPage.CurrentPage).Model);
+            Assert.Contains("stripe/checkout", c.Tap("Confirm"));
+            return model;
+        }
+
         static Location JobLocation(Customer c) => c.Main(() => ((OrderJobPage)SharedApp.CurrentSharedApp.NavPage.CurrentPage).Model.JobLocation);
 
         static void AlertSays(Customer c, string message)
@@ -72,7 +87,9 @@ namespace NextdoorKid.Tests
             c.Tap(Strings.HomeLocation);
             c.Tap("Next");
             c.Type(Strings.description, "Clear the drive");
-            Assert.Contains("Confirm", c.Tap("Next"));
+            var screen = c.Tap("Next");
+            Assert.Contains("Confirm", screen);
+            Assert.Contains(System.DateTime.Today.ToString("MMM d, yyyy"), screen);
             Assert.Contains("MainMenuPage", c.Tap(Strings.cancel));
 
             c.Tap(Strings.UpcomingJobsBtnText);
@@ -91,6 +108,22 @@ namespace NextdoorKid.Tests
             _ = c.Screen;
             Assert.Contains("Unknown token", jobs.Message);
             Assert.False(jobs.IsBusy);
+            Assert.Equal("bad", c.Main(() => AuthenticationModel.DevUser.Token));
+        }
+
+        [Fact]
+        public void A_checkout_left_unpaid_is_not_finished_by_the_next_orders_payment()
+        {
+            using var c = RegisteredCustomerOrdering();
+            var first = OrderToCheckout(c, "Mow lawn", "Small");
+            c.Do("back");
+            c.Tap(Strings.cancel);
+            c.Tap(Strings.OrderBtnText);
+            Assert.True(c.Phone.WaitFor("Mow lawn"), c.Screen);
+            OrderToCheckout(c, "Rake leaves", "Small");
+            c.Tap("Pay");
+            Assert.True(c.Phone.WaitFor("Unpaid"), c.Screen);
+            Assert.False(first.IsFinished);
         }
 
         [Fact]

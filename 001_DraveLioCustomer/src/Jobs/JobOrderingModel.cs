@@ -15,6 +15,11 @@ namespace DraveLio_Customer.Jobs
         /// </summary>
         private Brisaro.DataContracts.Bookeeping.ChargeRequest chargeRequest;
 
+        /// <summary>
+        /// The model whose accepted order waits for the checkout result.
+        /// </summary>
+        static JobOrderingModel checkoutModel;
+
         public static readonly BindableProperty IsFinishedProperty = BindableProperty.Create("isFinishedProp", typeof(bool), typeof(JobOrderingModel), false, BindingMode.OneWay);
         public bool IsFinished
         {
@@ -76,7 +81,8 @@ namespace DraveLio_Customer.Jobs
             svc.Jobs_GetTypesCompleted -= Svc_Jobs_GetTypesCompleted;
             if (e.Error != null)
             {
-                // On a transport error the list is left as it was, and no message is shown.
+                // On a transport error the list is left as it was.
+                this.Message = DraveLio.Common.Resources.Strings.ErrorReceivingFromService;
                 return;
             }
             if (e.Result.IsError)
@@ -141,8 +147,11 @@ namespace DraveLio_Customer.Jobs
                     IsCaptured = false,
                     Currency = "USD",
                 };
-                // One-shot subscription: App_StripeFinished detaches itself, so each accepted
-                // order handles one checkout result.
+                // One-shot subscription: App_StripeFinished detaches itself, and an accepted order
+                // takes the place of the one before it, so only the latest order handles the result.
+                if (checkoutModel != null)
+                    App.StripeFinished -= checkoutModel.App_StripeFinished;
+                checkoutModel = this;
                 App.StripeFinished += App_StripeFinished;
                 // The checkout page gets the amount from the query string, in the units the
                 // service returned in Amount.
@@ -175,6 +184,7 @@ namespace DraveLio_Customer.Jobs
             // After the await the code may not be on the UI thread, and these properties feed
             // bindings, so they are set on the main thread.
             Device.BeginInvokeOnMainThread(() => {
+                this.IsBusy = false;
                 this.Message = response;
                 this.IsFinished = true;
             });

@@ -30,7 +30,7 @@ namespace DraveLio_Customer.Jobs
         }
 
         public static readonly BindableProperty CustomerJobsProperty = BindableProperty.Create("CustomerJobsPropertyName",
-            typeof(ObservableCollection<CustomerJobViewCellItem>), typeof(PendingJobs), new ObservableCollection<CustomerJobViewCellItem>(), BindingMode.OneWay);
+            typeof(ObservableCollection<CustomerJobViewCellItem>), typeof(PendingJobs), null, BindingMode.OneWay, defaultValueCreator: b => new ObservableCollection<CustomerJobViewCellItem>());
         public ObservableCollection<CustomerJobViewCellItem> JobList
         {
             get { return (ObservableCollection<CustomerJobViewCellItem>)GetValue(CustomerJobsProperty); }
@@ -58,8 +58,9 @@ namespace DraveLio_Customer.Jobs
                 return;
             }
             // The user is taken from the reply before the error check, so even an error reply
-            // updates the session.
-            AuthenticationModel.DevUser = e.Result.DevUser;
+            // updates the session, when it carries a user.
+            if (e.Result.DevUser != null)
+                AuthenticationModel.DevUser = e.Result.DevUser;
             if (e.Result.IsError)
             {
                 this.Message = e.Result.Message;

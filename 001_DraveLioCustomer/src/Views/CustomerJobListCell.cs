@@ -14,7 +14,7 @@ namespace DraveLio_Customer.Views
             StartDateLabel.SetBinding(Label.TextProperty, CustomerJobViewCellItem.StartDateProperty.PropertyName, BindingMode.TwoWay);
 
             ListDescriptionLabel JobDescriptionLabel = new ListDescriptionLabel();
-            JobDescriptionLabel.SetBinding(Label.TextProperty, CustomerJobViewCellItem.JobDescriptionProperty.PropertyName, BindingMode.TwoWay);
+            JobDescriptionLabel.SetBinding(Label.TextProperty, CustomerJobViewCellItem.JobDescriptionProperty.PropertyName, BindingMode.OneWay);
 
             Grid grid = new Grid
             {

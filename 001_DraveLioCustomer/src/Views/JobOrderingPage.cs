@@ -15,8 +15,8 @@ namespace DraveLio_Customer.Views
     public class JobOrderingPage : BaseContentPage
     {
         /// <summary>
-        /// Static, so every instance of this page shares one model and one set of PropertyChanged
-        /// subscriptions, and each new page adds another handler.
+        /// Static, so every instance of this page shares one model; a page holds its PropertyChanged
+        /// subscription only while it is shown.
         /// </summary>
         static JobOrderingModel Model = new JobOrderingModel();
 
@@ -66,6 +66,8 @@ namespace DraveLio_Customer.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            Model.PropertyChanged -= Model_PropertyChanged;
+            Model.PropertyChanged += Model_PropertyChanged;
 
             if (!string.IsNullOrWhiteSpace(Model.Message))
                 ShowMessage();
@@ -247,7 +249,7 @@ namespace DraveLio_Customer.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-
+            Model.PropertyChanged -= Model_PropertyChanged;
         }
 
         private void AddressView()
@@ -305,6 +307,8 @@ namespace DraveLio_Customer.Views
             {
                 var form = new AddressForm();
                 form.SubmitClicked += AddressForm_SubmitClicked;
+                form.CancelClicked += (s, ev) => MainLayout.Children.Remove(form);
+                MainLayout.Children.Add(form, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
             }
         }
 
@@ -323,6 +327,7 @@ namespace DraveLio_Customer.Views
 
         void AddressForm_SubmitClicked(object sender, CustomEventArgs e)
         {
+            MainLayout.Children.Remove((View)sender);
             // The form's address fields are copied onto the job location, and only then is it
             // geocoded.
             Model.JobLocation.Address = e.Model.Address;

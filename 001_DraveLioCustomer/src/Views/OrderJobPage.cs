@@ -60,8 +60,6 @@ namespace DraveLio_Customer.Views
             // the job type panel.
             Model.PropertyChanged += Model_PropertyChanged;
 
-            Model.Initialize();
-
             this.MessageBoxClosed += OrderJobPage_MessageBoxClosed;
 
             nextBtn = new NextButton();
@@ -70,6 +68,8 @@ namespace DraveLio_Customer.Views
 
             CreatePanels();
 
+            // Runs after the panels exist, which the job type panel needs.
+            Model.Initialize();
         }
 
         private async void CreatePanels()
@@ -511,9 +511,12 @@ namespace DraveLio_Customer.Views
 
             Model.IsBusy = true;
 
+            // Removed before being added, so tapping again keeps one handler each.
+            locationListener.LocationUpdated -= LocationListener_LocationUpdated;
             locationListener.LocationUpdated += LocationListener_LocationUpdated;
             locationListener.StartListening();
 
+            locationListener.LocationUpdates.PropertyChanged -= Updates_PropertyChanged;
             locationListener.LocationUpdates.PropertyChanged += Updates_PropertyChanged;
             
         }
