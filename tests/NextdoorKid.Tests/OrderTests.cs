@@ -29,15 +29,23 @@ namespace NextdoorKid.Tests
         }
 
         /// <summary>
-        /// Orders a job at the home address through Confirm, which opens the checkout page, and gives its model.
+        /// Orders a job at the home address with untouched date and time up to the confirmation, and gives its screen.
         /// </summary>
-        static JobOrderingModel OrderToCheckout(Customer c, string type, string size)
+        static string OrderToConfirmation(Customer c, string type, string size, string description)
         {
             ChooseTypeAndSize(c, type, size);
             c.Tap(Strings.HomeLocation);
             c.Tap("Next");
-            c.Type(Strings.description, "Around the house");
-            c.Tap("Next");
+            c.Type(Strings.description, description);
+            return c.Tap("Next");
+        }
+
+        /// <summary>
+        /// Orders a job through Confirm, which opens the checkout page, and gives its model.
+        /// </summary>
+        static JobOrderingModel OrderToCheckout(Customer c, string type, string size)
+        {
+            OrderToConfirmation(c, type, size, "Around the house");
             var model = c.Main(() => ((OrderJobPage)SharedApp.CurrentSharedApp.NavPage.CurrentPage).Model);
             Assert.Contains("stripe/checkout", c.Tap("Confirm"));
             return model;
@@ -83,11 +91,7 @@ namespace NextdoorKid.Tests
         public void Cancel_on_the_confirmation_submits_nothing_and_a_new_order_starts_at_the_job_types()
         {
             using var c = RegisteredCustomerOrdering();
-            ChooseTypeAndSize(c, "Shovel snow", "One-car");
-            c.Tap(Strings.HomeLocation);
-            c.Tap("Next");
-            c.Type(Strings.description, "Clear the drive");
-            var screen = c.Tap("Next");
+            var screen = OrderToConfirmation(c, "Shovel snow", "One-car", "Clear the drive");
             Assert.Contains("Confirm", screen);
             Assert.Contains(System.DateTime.Today.ToString("MMM d, yyyy"), screen);
             Assert.Contains("MainMenuPage", c.Tap(Strings.cancel));
