@@ -178,9 +178,9 @@ namespace DraveLio_Customer.Jobs
             string response = "";
             this.IsBusy = false;
             this.IsBusy = true;
-            Stripe x = new Stripe(DraveLio.Common.Infrastructure.Program.PAYMENTS_URL);
+            Stripe stripe = new Stripe(DraveLio.Common.Infrastructure.Program.PAYMENTS_URL);
             chargeRequest.Token = token;
-            response = await x.Checkout(chargeRequest);
+            response = await stripe.Checkout(chargeRequest);
             // After the await the code may not be on the UI thread, and these properties feed
             // bindings, so they are set on the main thread.
             Device.BeginInvokeOnMainThread(() => {

@@ -66,9 +66,8 @@ namespace DraveLio_Customer.Jobs
                 this.Message = e.Result.Message;
                 return;
             }
-            CustomerJob[] jobs = e.Result.Result;
             // A null Result would make the rebuild throw in the foreach.
-            this.customerJobs = jobs;
+            this.customerJobs = e.Result.Result;
         }
 
         /// <summary>
@@ -105,9 +104,8 @@ namespace DraveLio_Customer.Jobs
         {
             try
             {
-                DateTime dt = job.StartDt;
                 // StartDt is converted to the device's local time before formatting.
-                dt = dt.ToLocalTime();
+                DateTime dt = job.StartDt.ToLocalTime();
                 // Pattern: abbreviated month, day, year, then a 12-hour time with AM/PM.
                 this.StartDate = dt.ToString("MMM d, yyyy h:mm tt");
                 this.JobDescription = job.JobDescription;

@@ -261,7 +261,7 @@ namespace DraveLio_Customer.Views
                 SelectedIndex = -1
             };
 
-            addressPicker.Unfocused += AddressPicker_Unfocused; ;
+            addressPicker.Unfocused += AddressPicker_Unfocused;
             addressPicker.Items.Add("Home address");
             addressPicker.Items.Add("Current Location");
             addressPicker.Items.Add("Different Location");
@@ -272,7 +272,7 @@ namespace DraveLio_Customer.Views
         {
             // Selection is handled when the picker loses focus, which is when the user has
             // finished choosing.
-            AddressPicker_SelectedIndexChanged(selectedDate, e);
+            AddressPicker_SelectedIndexChanged(sender, e);
         }
 
 

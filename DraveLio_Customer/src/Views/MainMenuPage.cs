@@ -47,10 +47,10 @@ namespace DraveLio_Customer.Views
             var logoutBtn = new MainButton(Strings.LogoutBtnText);
             logoutBtn.Clicked += LogoutBtn_Clicked;
 
-            var jobList = new MainButton(Strings.UpcomingJobsBtnText);
-            jobList.Clicked += UpcomingJobBtn_Clicked;
+            var jobListBtn = new MainButton(Strings.UpcomingJobsBtnText);
+            jobListBtn.Clicked += UpcomingJobBtn_Clicked;
 
-            var grid = new StackLayout
+            var menuStack = new StackLayout
             {
                 Children =
                 {
@@ -59,7 +59,7 @@ namespace DraveLio_Customer.Views
                         Margin = new Thickness(5,15,5,20)
                     },
                     orderBtn,
-                    jobList,
+                    jobListBtn,
                     userInfoBtn,
                     logoutBtn
                 },
@@ -68,7 +68,7 @@ namespace DraveLio_Customer.Views
             };
 
 
-            MainLayout.Children.Add(grid, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
+            MainLayout.Children.Add(menuStack, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 
             MainLayout.BackgroundColor = Color.Transparent;
         }

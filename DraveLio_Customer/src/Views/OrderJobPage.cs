@@ -28,7 +28,7 @@ namespace DraveLio_Customer.Views
         public JobOrderingModel Model;
 
         ValidPanel jobTypePicker;
-        ValidPanel sizepicker;
+        ValidPanel sizePicker;
         ValidPanel locationPicker;
         
         NextButton nextBtn;
@@ -75,7 +75,7 @@ namespace DraveLio_Customer.Views
         private async void CreatePanels()
         {
             jobTypePicker = new ValidPanel();
-            sizepicker = new ValidPanel();
+            sizePicker = new ValidPanel();
             locationPicker = new ValidPanel();
             dtPicker = new ValidPanel();
 
@@ -86,7 +86,7 @@ namespace DraveLio_Customer.Views
 
             // The insertion order here is the step order used by currentPanel.
             panels.Add(jobTypePicker);
-            panels.Add(sizepicker);
+            panels.Add(sizePicker);
             panels.Add(locationPicker);
             panels.Add(dtPicker);
 
@@ -120,9 +120,6 @@ namespace DraveLio_Customer.Views
 
         private void SetView()
         {
-            // vis is lazy and never enumerated, so building it has no effect.
-            var vis = panels.ToArray().Where(p => p.IsVisible);
-
             Device.BeginInvokeOnMainThread(() =>
             {
                 // Removes the previous step and the next button so the button can be added again
@@ -135,7 +132,7 @@ namespace DraveLio_Customer.Views
 
                 // The Contains check stops the same panel from being added twice when SetView runs
                 // again for the current step.
-                if (currentPanel < panels.Count() && !MainLayout.Children.Contains(panels[currentPanel]))
+                if (currentPanel < panels.Count && !MainLayout.Children.Contains(panels[currentPanel]))
                 {
                     MainLayout.Children.Add(panels[currentPanel], new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
                     panels[currentPanel].IsVisible = true;
@@ -204,7 +201,7 @@ namespace DraveLio_Customer.Views
             {
                 MainButton btn = new MainButton(t.DisplayName);
                 btn.ButtonId = t.ID;
-                btn.Clicked += Button_Clicked;
+                btn.Clicked += JobTypeButton_Clicked;
                 stack.Children.Add(btn);
 
                 jobTypeBtnList.Add(btn);
@@ -255,7 +252,7 @@ namespace DraveLio_Customer.Views
                     sizeBtns.Add(btn);
                 }
 
-                sizepicker.ValidFunc = () =>
+                sizePicker.ValidFunc = () =>
                     {
                         // Only the model's SelectedSize is checked, not the button states.
                         // SizeButton_Clicked keeps the two in step.
@@ -265,9 +262,9 @@ namespace DraveLio_Customer.Views
                         return false;
                     };
 
-                sizepicker.HorizontalOptions = LayoutOptions.Fill;
-                sizepicker.VerticalOptions = LayoutOptions.Fill;
-                sizepicker.Content = st;
+                sizePicker.HorizontalOptions = LayoutOptions.Fill;
+                sizePicker.VerticalOptions = LayoutOptions.Fill;
+                sizePicker.Content = st;
             });
         }
 
@@ -279,13 +276,13 @@ namespace DraveLio_Customer.Views
                 homeBtn.Clicked += HomeBtn_Clicked;
                 locationBtns.Add(homeBtn);
 
-                MainButton currentLocation = new MainButton(Strings.CurrentLocation);
-                currentLocation.Clicked += CurrentBtn_Clicked;
-                locationBtns.Add(currentLocation);
+                MainButton currentBtn = new MainButton(Strings.CurrentLocation);
+                currentBtn.Clicked += CurrentBtn_Clicked;
+                locationBtns.Add(currentBtn);
 
-                MainButton differentLocation = new MainButton(Strings.DifferentAddress);
-                differentLocation.Clicked += DiffBtn_Clicked;
-                locationBtns.Add(differentLocation);
+                MainButton differentBtn = new MainButton(Strings.DifferentAddress);
+                differentBtn.Clicked += DiffBtn_Clicked;
+                locationBtns.Add(differentBtn);
 
                 StackLayout locStack = new StackLayout()
                 {
@@ -295,8 +292,8 @@ namespace DraveLio_Customer.Views
                 };
 
                 locStack.Children.Add(homeBtn);
-                locStack.Children.Add(currentLocation);
-                locStack.Children.Add(differentLocation);
+                locStack.Children.Add(currentBtn);
+                locStack.Children.Add(differentBtn);
 
                 locationPicker.HorizontalOptions = LayoutOptions.Fill;
                 locationPicker.VerticalOptions = LayoutOptions.Fill;
@@ -367,9 +364,8 @@ namespace DraveLio_Customer.Views
 
             AbsoluteLayout abs = new AbsoluteLayout();
 
-            // Width and height of -1 let the label use its own size. Only its position is
-            // proportional.
-            abs.Children.Add(desInstruction, new Rectangle(0, 0, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            // AutoSize lets the label use its own size. Only its position is proportional.
+            abs.Children.Add(desInstruction, new Rectangle(0, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
             abs.Children.Add(stack, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
             abs.Children.Add(nextBtn, new Rectangle(1, 1, nextBtn.Width, nextBtn.Height), AbsoluteLayoutFlags.PositionProportional);
 
@@ -562,7 +558,7 @@ namespace DraveLio_Customer.Views
         /// </summary>
         void UpdateLocationBtns(MainButton selectedBtn)
         {
-            foreach(var btn in locationBtns.ToArray())
+            foreach(var btn in locationBtns)
             {
                 if(btn == selectedBtn)
                 {
@@ -579,12 +575,12 @@ namespace DraveLio_Customer.Views
         {
             var sizeId = ((MainButton)sender).ButtonId;
 
-            foreach (var size in sizeBtns.ToArray())
+            foreach (var btn in sizeBtns)
             {
-                if (size.ButtonId == sizeId)
-                    size.IsSelected = true;
+                if (btn.ButtonId == sizeId)
+                    btn.IsSelected = true;
                 else
-                    size.IsSelected = false;
+                    btn.IsSelected = false;
             }
 
             // First throws if no size matches. The ID comes from the same SizeDescriptions list
@@ -593,16 +589,16 @@ namespace DraveLio_Customer.Views
         }
 
 
-        void Button_Clicked(object sender, EventArgs e)
+        void JobTypeButton_Clicked(object sender, EventArgs e)
         {
-            var type = ((MainButton)sender).ButtonId;
+            var typeId = ((MainButton)sender).ButtonId;
             // FirstOrDefault leaves SelectedJobType null if the ID is unknown. The buttons were
             // built from JobTypes, so it should match.
-            Model.SelectedJobType = Model.JobTypes.FirstOrDefault(f => f.ID == type);
+            Model.SelectedJobType = Model.JobTypes.FirstOrDefault(f => f.ID == typeId);
 
-            foreach (var btn in jobTypeBtnList.ToArray())
+            foreach (var btn in jobTypeBtnList)
             {
-                if (btn.ButtonId == type)
+                if (btn.ButtonId == typeId)
                     btn.IsSelected = true;
                 else
                     btn.IsSelected = false;
