@@ -27,12 +27,11 @@ namespace DraveLio_Provider.Service
 		{
 			try
 			{
-				var bindingName = "BasicHttpsBinding";
 				Address = new EndpointAddress(DraveLio.Common.Infrastructure.Program.SERVICE_URL);
 
-				var basic = new BasicHttpBinding(securityMode)
+				Binding = new BasicHttpBinding(securityMode)
 				{
-					Name = bindingName,
+					Name = "BasicHttpsBinding",
 					OpenTimeout = new TimeSpan(0, 1, 0),
 					ReceiveTimeout = new TimeSpan(0, 1, 0),
 					SendTimeout = new TimeSpan(0, 1, 0),
@@ -41,8 +40,6 @@ namespace DraveLio_Provider.Service
 					ReaderQuotas = XmlDictionaryReaderQuotas.Max,
 
 				};
-
-				Binding = basic;
 
 				
 			}
@@ -62,11 +59,7 @@ namespace DraveLio_Provider.Service
 				SetEndpointBinding();
 			}
 
-			var svc = new NKServiceClient(Binding, Address);
-
-			
-
-			return svc;
+			return new NKServiceClient(Binding, Address);
 		}
 	}
 }

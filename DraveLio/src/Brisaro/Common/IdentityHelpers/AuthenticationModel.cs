@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Threading.Tasks;
 using DraveLio_Provider.Service;
 using DraveLio.Common.Helpers;
@@ -109,7 +108,7 @@ namespace Brisaro.Common.IdentityHelpers
             {
                 // The getter never returns null: an empty user is stored and returned when the
                 // property holds none.
-                if ((DeviceUser)GetValue(DevUserProperty) == null)
+                if (GetValue(DevUserProperty) == null)
                 {
                     SetValue(DevUserProperty, new DeviceUser());
                 }
@@ -188,7 +187,7 @@ namespace Brisaro.Common.IdentityHelpers
             this.FinishLogin();
         }
 
-        static void LPage_Finished(object sender, EventArgs e)
+        static void LoginPage_Finished(object sender, EventArgs e)
         {
 
             Device.BeginInvokeOnMainThread(() => Application.Current.MainPage.Navigation.PopModalAsync());
@@ -196,7 +195,7 @@ namespace Brisaro.Common.IdentityHelpers
 
 
 
-            ((LoginWebPage)sender).Finished -= LPage_Finished;
+            ((LoginWebPage)sender).Finished -= LoginPage_Finished;
         }
 
 
@@ -205,10 +204,7 @@ namespace Brisaro.Common.IdentityHelpers
             IsProvider = isProvider;
             // Format placeholders are reordered: the auth base URL comes first, then state, then
             // the provider flag.
-            var url = String.Format("{1}/Authentication/Index?state={0}&isProvider={2}", Program.State, Program.AUTH_URL, IsProvider.ToString());
-
-
-            return url;
+            return String.Format("{1}/Authentication/Index?state={0}&isProvider={2}", Program.State, Program.AUTH_URL, IsProvider.ToString());
         }
 
         public Boolean CheckSavedInfo()
@@ -340,8 +336,7 @@ namespace Brisaro.Common.IdentityHelpers
             AuthenticationModel.DevUser = e.Result.DevUser;
 
 
-            var authUser = e.Result.Result;
-            this.AuthUser = authUser;
+            this.AuthUser = e.Result.Result;
             this.FinishLogin();
 
         }
@@ -360,37 +355,20 @@ namespace Brisaro.Common.IdentityHelpers
             {
                 Model.IsBusy = true;
 
-                var vals = fragment.Split('&');
+                var pairs = fragment.Split('&');
 
-                Dictionary<string, string> dic = new Dictionary<string, string>();
-                foreach (var v in vals)
+                Dictionary<string, string> query = new Dictionary<string, string>();
+                foreach (var pair in pairs)
                 {
-                    var i = v.Split('=');
+                    var keyValue = pair.Split('=');
                     // Each pair needs an '=' and unique keys; a pair without '=' or a repeated key
                     // throws here.
-                    dic.Add(i[0], i[1]);
-                    if (i[0].ToUpper() == "NAME")
-                    {
-                        var name = WebUtility.UrlDecode(i[1]);
-                    }
-
-                    if (i[0].ToUpper() == "ID_TOKEN")
-                    {
-                        var id = i[1];
-                    }
-                    else if (i[0].ToUpper() == "TYPE")
-                    {
-                        var type = i[1];
-                    }
-                    else if (i[0].ToUpper() == "CODE")
-                    {
-                        var code = i[1];
-                    }
+                    query.Add(keyValue[0], keyValue[1]);
                 }
 
 
 
-                HandleAuthCallback(dic);
+                HandleAuthCallback(query);
 
 
             }

@@ -11,15 +11,15 @@ namespace DraveLio.Common.Views
     {
         public CustomLoginView()
         {
-            var fButton = new ImageButton("FB_button");
-            fButton.Clicked += FbButton_Clicked;
-            var gBtn = new ImageButton("btn_google_signin_light_normal_web");
-            gBtn.Clicked += GButton_Clicked;
-            var button = new StackLayout 
+            var fbButton = new ImageButton("FB_button");
+            fbButton.Clicked += FbButton_Clicked;
+            var gButton = new ImageButton("btn_google_signin_light_normal_web");
+            gButton.Clicked += GButton_Clicked;
+            var buttons = new StackLayout 
             { 
                 HorizontalOptions = LayoutOptions.Fill, 
                 VerticalOptions = LayoutOptions.Center, 
-                Children = { gBtn, fButton } 
+                Children = { gButton, fbButton } 
             };
             var container = new AbsoluteLayout
             {
@@ -28,7 +28,7 @@ namespace DraveLio.Common.Views
             };
             // With PositionProportional, 0.5, 0.5 centres the stack and AutoSize lets it take its
             // natural size.
-            container.Children.Add(button, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
+            container.Children.Add(buttons, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
             Content = container;
         }

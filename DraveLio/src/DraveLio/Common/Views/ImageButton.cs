@@ -4,9 +4,9 @@ namespace DraveLio.Common.Views {
     public class ImageButton : Image {
         public ImageButton(string image) {
             Source = image;
-            var _TapGestureRecognizer = new TapGestureRecognizer();
-            _TapGestureRecognizer.Tapped += Gesture_Tapped;
-            GestureRecognizers.Add(_TapGestureRecognizer);
+            var tapGestureRecognizer = new TapGestureRecognizer();
+            tapGestureRecognizer.Tapped += Gesture_Tapped;
+            GestureRecognizers.Add(tapGestureRecognizer);
         }
 
         private void Gesture_Tapped(object sender, System.EventArgs e) {

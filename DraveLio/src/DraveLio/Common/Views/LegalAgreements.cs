@@ -35,13 +35,13 @@ namespace DraveLio.Common.Views
 			StackLayout stack = new StackLayout { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, Orientation = StackOrientation.Vertical };
 
 			StackLayout buttons = new StackLayout { Orientation = StackOrientation.Horizontal };
-			MainButton Agreebtn = new MainButton (Strings.Okay);
-			Agreebtn.Clicked += Agreebtn_Clicked;
-			MainButton Cancelbtn = new MainButton (Strings.cancel);
-			Cancelbtn.Clicked += CancelBtn_Clicked;
+			MainButton agreeBtn = new MainButton (Strings.Okay);
+			agreeBtn.Clicked += AgreeBtn_Clicked;
+			MainButton cancelBtn = new MainButton (Strings.cancel);
+			cancelBtn.Clicked += CancelBtn_Clicked;
 
-			buttons.Children.Add(Agreebtn);
-			buttons.Children.Add(Cancelbtn);
+			buttons.Children.Add(agreeBtn);
+			buttons.Children.Add(cancelBtn);
 
 			stack.Children.Add(txtLabel);
 			Label terms = new Label { Text = "Terms", 
@@ -98,7 +98,7 @@ namespace DraveLio.Common.Views
 			Navigation.PopModalAsync();
 		}
 
-		private void Agreebtn_Clicked(object sender, EventArgs e)
+		private void AgreeBtn_Clicked(object sender, EventArgs e)
 		{
 			// Pressing Okay does not accept anything yet and only starts the Terms step.
 			launchTerms();

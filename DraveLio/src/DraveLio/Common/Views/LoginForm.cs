@@ -18,14 +18,14 @@ namespace DraveLio.Common.Views
         /// </summary>
         static LoginFormModel Model = new LoginFormModel();
 
-        private ImageButton googsSignIn;
+        private ImageButton googleSignIn;
 
         public LoginForm() : base(Model)
         {
             Model.PropertyChanged += Model_PropertyChanged;
 
-            googsSignIn = new ImageButton("googleBtn.png");
-            googsSignIn.Clicked += GoogsSignIn_Clicked;
+            googleSignIn = new ImageButton("googleBtn.png");
+            googleSignIn.Clicked += GoogleSignIn_Clicked;
 
             userName = new Entry { HorizontalOptions = LayoutOptions.Fill };
             // The binding is placed on the model with the Entry as its source, so a TwoWay binding
@@ -51,7 +51,7 @@ namespace DraveLio.Common.Views
             Model.PropertyChanged -= Model_PropertyChanged;
         }
 
-        private void GoogsSignIn_Clicked(object sender, EventArgs e)
+        private void GoogleSignIn_Clicked(object sender, EventArgs e)
         {
             Model.ExternalLogin("Google");
         }
@@ -79,14 +79,14 @@ namespace DraveLio.Common.Views
 
             MainButton loginBtn = new MainButton(Strings.Login);
             loginBtn.HorizontalOptions = LayoutOptions.Center;
-            loginBtn.Clicked += UpLogin_Clicked;
+            loginBtn.Clicked += LoginBtn_Clicked;
 
 			grid.Children.Add(password, 1, 1);
-			googsSignIn.HorizontalOptions = LayoutOptions.Center;
+			googleSignIn.HorizontalOptions = LayoutOptions.Center;
 			// Only two auto rows are defined, so Grid adds rows 2 and 3 implicitly when the button
 			// and Google sign-in are placed.
 			grid.Children.Add(loginBtn, 1, 2);
-			grid.Children.Add(googsSignIn, 1, 3);
+			grid.Children.Add(googleSignIn, 1, 3);
 
 			HeaderLabel headLbl = new HeaderLabel(Strings.TalneDex);
 			var container = new StackLayout {
@@ -96,7 +96,7 @@ namespace DraveLio.Common.Views
 			this.MainLayout.Children.Add(container, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 		}
 
-        private async void UpLogin_Clicked(object sender, System.EventArgs e)
+        private async void LoginBtn_Clicked(object sender, System.EventArgs e)
         {
             // Removing the handler before adding it keeps one subscription, so repeated clicks do
             // not run the finish handler more than once.
