@@ -34,7 +34,6 @@ namespace brisaro.Common.Droid
 		protected override void OnStart()
 		{
 			base.OnStart();
-			var locMrg = GetSystemService(Context.LocationService);
 		}
 
 		/// <summary>
@@ -68,7 +67,7 @@ namespace brisaro.Common.Droid
 		/// </summary>
 		public override void OnRequestPermissionsResult(int requestCode, string[] permissions,[GeneratedEnum] Permission[] grantResults)
 		{
-			if (grantResults != null && grantResults.Length > 0 && (int) grantResults[0] == (int) Permission.Granted)
+			if (grantResults != null && grantResults.Length > 0 && grantResults[0] == Permission.Granted)
 			{
 				// granted
 				OnPermissionResultReturned(true);

@@ -21,7 +21,7 @@ namespace brisaro.Common.Droid
 		public static Activity CurrentActivity;
 		public static SharedApplication CurrentSharedApp;
 
-		public SharedApplication(IntPtr handle, JniHandleOwnership transer) : base(handle, transer)
+		public SharedApplication(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
 		{
 			CurrentSharedApp = this;
 			// Must run in the constructor so activities created afterwards, including the first,

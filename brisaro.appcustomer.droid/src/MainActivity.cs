@@ -1,4 +1,3 @@
-using System.Linq;
 using Android.App;
 using Android.Content.PM;
 using Android.Gms.Common;
@@ -65,25 +64,21 @@ namespace brisaro.appcustomer.droid
 
         protected override void OnNewIntent(Intent intent)
         {
-            var uri_android = intent.Data;
+            var uri = intent.Data;
 
-            if (uri_android != null)
+            if (uri != null)
             {
                 
-                if (uri_android.Fragment != null)
+                if (uri.Fragment != null)
                 {
-                    if (uri_android.Fragment.ToUpper().Contains("STRIPE") || uri_android.ToString().ToUpper().Contains("STRIPE"))
+                    if (uri.Fragment.ToUpper().Contains("STRIPE") || uri.ToString().ToUpper().Contains("STRIPE"))
                     {
-                        App.OnStripeSuccess(uri_android.Fragment);
+                        App.OnStripeSuccess(uri.Fragment);
                         return;
                     }
                 }
 
-                var called = uri_android.QueryParameterNames;
-
-                var parmsList = called.ToDictionary(name => name, name => uri_android.GetQueryParameter(name));
-
-                AuthenticationModel.Model.HandleAuthCallback(uri_android.Query ?? uri_android.Fragment);
+                AuthenticationModel.Model.HandleAuthCallback(uri.Query ?? uri.Fragment);
             }
         }
 

@@ -8,7 +8,7 @@ namespace brisaro.appcustomer.droid
     [Application]
     public class MainApplication : SharedApplication
     {
-        public MainApplication(IntPtr handle, JniHandleOwnership transer) : base(handle, transer)
+        public MainApplication(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
     }

@@ -32,7 +32,6 @@ namespace Android.Net
         public string Scheme => text.Contains(':') ? text.Substring(0, text.IndexOf(':')) : null;
         public string Fragment => text.Contains('#') ? System.Uri.UnescapeDataString(text.Substring(text.IndexOf('#') + 1)) : null;
         public string Query => RawQuery == null ? null : System.Uri.UnescapeDataString(RawQuery);
-        public ICollection<string> QueryParameterNames => Parameters.Select(p => p[0]).Distinct().ToList();
 
         public string Path
         {
@@ -53,11 +52,6 @@ namespace Android.Net
                 return s.Contains('?') ? s.Substring(s.IndexOf('?') + 1) : null;
             }
         }
-
-        IEnumerable<string[]> Parameters => (RawQuery ?? "").Split('&', StringSplitOptions.RemoveEmptyEntries)
-            .Select(p => p.Split('=', 2).Select(x => System.Uri.UnescapeDataString(x.Replace('+', ' '))).Concat(new[] { "" }).ToArray());
-
-        public string GetQueryParameter(string key) => Parameters.FirstOrDefault(p => p[0] == key)?[1];
 
         public override string ToString() => text;
     }

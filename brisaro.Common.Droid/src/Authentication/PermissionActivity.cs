@@ -7,7 +7,7 @@ using DraveLio.Common.Infrastructure;
 
 namespace brisaro.Common.Droid.Authentication
 {
-    //Helper Activity to parse the resulf of asking for permission 
+    //Helper Activity to parse the result of asking for permission 
     [Activity(Label = "PermissionActivity")]
     public class PermissionActivity : Activity
     {
@@ -26,9 +26,9 @@ namespace brisaro.Common.Droid.Authentication
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            const string permissions = Android.Manifest.Permission.AccessFineLocation;
+            const string permission = Android.Manifest.Permission.AccessFineLocation;
             // Request code 5 is sent but not checked when the result arrives.
-            RequestPermissions(new[] { permissions }, 5);
+            RequestPermissions(new[] { permission }, 5);
         }
         public static event EventHandler<PermissionResultEventArgs> PermissionResultReturned;
         void OnPermissionResultReturned(bool granted)
@@ -44,7 +44,7 @@ namespace brisaro.Common.Droid.Authentication
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults)
         {
             // An empty result, as when the dialog is cancelled, counts as denied.
-            if (grantResults != null && grantResults.Length > 0 && (int)grantResults[0] == (int)Permission.Granted){
+            if (grantResults != null && grantResults.Length > 0 && grantResults[0] == Permission.Granted){
                 OnPermissionResultReturned(true);
             }
             else

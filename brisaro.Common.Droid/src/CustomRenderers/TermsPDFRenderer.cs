@@ -23,7 +23,7 @@ namespace brisaro.Common.Droid.CustomRenderers
             base.OnElementChanged(e);
             if (e.NewElement != null)
             {
-                string file = null;
+                string pdfBase64 = null;
                 try
                 {
                     // The listing result is discarded.
@@ -36,7 +36,7 @@ namespace brisaro.Common.Droid.CustomRenderers
                          data = memory.ToArray();
                     }
 // Converting to Base64 lets the PDF go to LoadData with base64 encoding.
-file = Convert.ToBase64String(data);
+pdfBase64 = Convert.ToBase64String(data);
                     StorageManager storageManager =
         Context.GetSystemService(Context.StorageService) as StorageManager;
 
@@ -57,7 +57,7 @@ file = Convert.ToBase64String(data);
                 Control.Settings.JavaScriptCanOpenWindowsAutomatically = true;
                 // WebView may not render PDF content directly; how this shows depends on the
                 // device's WebView.
-                Control.LoadData(file,"application/pdf", "base64");
+                Control.LoadData(pdfBase64,"application/pdf", "base64");
             }
         }
     }

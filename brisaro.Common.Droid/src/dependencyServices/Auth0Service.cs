@@ -55,7 +55,6 @@ namespace brisaro.Common.Droid.dependencyServices
         {
 			context = ShareMainActivity.getContext();
 
-			var client = new Auth0Client(Auth0Domain, Auth0ClientId);
 			var url = Brisaro.Common.IdentityHelpers.AuthenticationModel.AuthUrl(DraveLio.Common.Infrastructure.Program.IsProvider);
 			var builder = new CustomTabsIntent.Builder()
             .SetStartAnimations(context, Resource.Animation.abc_grow_fade_in_from_bottom, Resource.Animation.abc_shrink_fade_out_from_bottom )
@@ -124,12 +123,12 @@ namespace brisaro.Common.Droid.dependencyServices
     /// When the custom tabs service connects it warms up the browser, opens a session and launches
     /// LaunchUrl with slide animations.
     /// </summary>
-    public class serviceconnection : CustomTabsServiceConnection
+    public class ServiceConnection : CustomTabsServiceConnection
 	{
 		public Android.Net.Uri LaunchUrl { get; set; }
         public Context Context { get; set; }
 
-        public serviceconnection(Android.Content.Context context)
+        public ServiceConnection(Android.Content.Context context)
         {
             Context = context;
         }

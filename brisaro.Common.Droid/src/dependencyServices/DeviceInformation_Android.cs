@@ -20,8 +20,7 @@ namespace brisaro.Common.Droid.dependencyServices
         {
             // Needs the Forms context to be set, so it must not be constructed before Forms is
             // initialised.
-            var manager = Forms.Context.GetSystemService(Android.Content.Context.TelephonyService);
-            telephonyManager = manager as TelephonyManager;
+            telephonyManager = Forms.Context.GetSystemService(Android.Content.Context.TelephonyService) as TelephonyManager;
         }
         public string DeviceId
         {

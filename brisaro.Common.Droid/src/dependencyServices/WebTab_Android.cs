@@ -94,7 +94,7 @@ namespace brisaro.Common.Droid.dependencyServices
 
         public void LaunchUrl(string url)
         {
-            var context = Xamarin.Forms.Forms.Context as Context;
+            var context = Xamarin.Forms.Forms.Context;
             CustomTabsIntent.Builder builder = new CustomTabsIntent.Builder()
                 .SetStartAnimations(context, Resource.Animation.abc_fade_in, Resource.Animation.abc_fade_out)
                 .EnableUrlBarHiding()
