@@ -27,7 +27,7 @@ namespace MIVOBEX.Models
         public async Task<string> Checkout(ChargeRequest chargeRequest)
         {
             // Customer must be non-null; its SubId and UserId are flattened into the payload.
-            var cr = JsonConvert.SerializeObject(new ChargeRequestSimple
+            var json = JsonConvert.SerializeObject(new ChargeRequestSimple
             {
                 Amount = chargeRequest.Amount,
                 Currency = chargeRequest.Currency,
@@ -40,13 +40,12 @@ namespace MIVOBEX.Models
             });
 
 
-            var content = new StringContent(cr, Encoding.UTF8, "application/json");
+            var content = new StringContent(json, Encoding.UTF8, "application/json");
             var url = baseUrl + "checkout";
             // The body is returned whatever the status code, so error replies come back as
             // ordinary strings.
             var response = await _client.PostAsync(url, content);
-            var result = await response.Content.ReadAsStringAsync();
-            return result;
+            return await response.Content.ReadAsStringAsync();
         }
 
         private void CreateTuple(object t)
@@ -63,8 +62,7 @@ namespace MIVOBEX.Models
         /// </summary>
         protected override List<MemberInfo> GetSerializableMembers(Type objectType)
         {
-            var mis = objectType.GetRuntimeProperties().Where(p => p.GetIndexParameters().Length == 0).Cast<MemberInfo>().ToList();
-            return mis;
+            return objectType.GetRuntimeProperties().Where(p => p.GetIndexParameters().Length == 0).Cast<MemberInfo>().ToList();
         }
     }
 }
